@@ -1,0 +1,26 @@
+using UnityEngine;
+using UnityEngine.UI;
+using BestHTTP;
+using BestHTTP.SocketIO;
+using BestHTTP.SocketIO.Events;
+using Newtonsoft.Json;
+using SimpleJSON;
+using Assets.Scripts;
+
+/// <summary>
+/// Inspector-set button, image and labels for one hired miner entry.
+/// </summary>
+public class HiredMinersScrollListItemButton : MonoBehaviour
+{
+
+    public Button button;
+    public Image minerImage;
+    public Text nameLabel;
+    public Text miningTime;
+
+    private HiredMinersScrollListItem item;
+    private HiredMinersScrollList scrollList;
+    private GameObject upgradeListPrefab;
+    private GameObject statsOfMinersPanel;
+    private GameObject placeMinerPanel;
+}

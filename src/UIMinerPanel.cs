@@ -1,0 +1,82 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Filter and sort controls for the miner list; toggle states persist in PlayerPrefs.
+/// </summary>
+public class UIMinerPanel : MonoBehaviour
+{
+
+    [SerializeField]
+    private UIMinerList list;
+
+    [Header("Filter")]
+    [SerializeField]
+    private Toggle jalnelixFilterToggle;
+    [SerializeField]
+    private Toggle goldFilterToggle;
+    [SerializeField]
+    private Toggle idleFilterToggle;
+    [SerializeField]
+    private Toggle busyFilterToggle;
+    [SerializeField]
+    private Slider rankSlider;
+    [SerializeField]
+    private Text rankText;
+
+    [Header("Order")]
+    [SerializeField]
+    private Toggle durationOrderToggle;
+    [SerializeField]
+    private Toggle nameOrderToggle;
+    
+    void Start()
+    {
+        rankSlider.minValue = 0;
+        // Slider value 0 means no rank filter, so the range is 0 to the rank count.
+        rankSlider.maxValue = Singleton<GameManager>.Instance.MinerRanks.Count;
+        rankSlider.value = 0;
+
+        // Keys never saved read as 0, so every toggle starts off on first run.
+        jalnelixFilterToggle.isOn = (PlayerPrefs.GetInt("Jalnelix") == 1);
+        goldFilterToggle.isOn = (PlayerPrefs.GetInt("Gold") == 1);
+        idleFilterToggle.isOn = (PlayerPrefs.GetInt("Idle") == 1);
+        busyFilterToggle.isOn = (PlayerPrefs.GetInt("Busy") == 1);
+        durationOrderToggle.isOn = (PlayerPrefs.GetInt("Duration") == 1);
+
+    }
+
+    private void OnEnable()
+    {
+        Refresh();
+    }
+
+    void Update () {
+        rankText.text = rankSlider.value.ToString();
+	}
+
+    /// <summary>
+    /// Saves the toggles before rebuilding so the next Start restores the same filters; minimum
+    /// rank is never used here.
+    /// </summary>
+    public void Refresh()
+    {
+        PlayerPrefs.SetInt("Jalnelix", jalnelixFilterToggle.isOn ? 1 : 0);
+        PlayerPrefs.SetInt("Gold", goldFilterToggle.isOn ? 1 : 0);
+        PlayerPrefs.SetInt("Idle", idleFilterToggle.isOn ? 1 : 0);
+        PlayerPrefs.SetInt("Busy", busyFilterToggle.isOn ? 1 : 0);
+        PlayerPrefs.SetInt("Duration", durationOrderToggle.isOn ? 1 : 0);
+        PlayerPrefs.Save();
+
+        list.Refresh(
+            (int)rankSlider.value, 
+            0, 
+            jalnelixFilterToggle.isOn, 
+            goldFilterToggle.isOn, 
+            idleFilterToggle.isOn, 
+            busyFilterToggle.isOn,
+            durationOrderToggle.isOn
+        );
+    }
+
+}
