@@ -2,18 +2,10 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using UniRx;
 using BestHTTP;
 using BestHTTP.SocketIO;
-using Assets.Scripts;
-using Assets.Scripts.ScreenSpaceManager;
 using BestHTTP.SocketIO.Events;
-using MadPixel.UI.Tabs;
-using MadPixel.UI.Tabs.Core;
-using Newtonsoft.Json;
 using SimpleJSON;
-using TMPro;
-using UnityEngine.Serialization;
 
 public class CheckEntryPanel : MonoBehaviour
 {

@@ -4,7 +4,6 @@ using UnityEngine.SceneManagement;
 using BestHTTP.SocketIO;
 using BestHTTP;
 
-using Newtonsoft.Json;
 using SimpleJSON;
 
 /// <summary>

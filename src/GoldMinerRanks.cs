@@ -1,4 +1,3 @@
-using Assets.Scripts;
 using System.Linq;
 
 public class GoldMinerRanks

@@ -1,4 +1,3 @@
-using Assets.Scripts;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;

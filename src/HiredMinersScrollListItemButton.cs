@@ -3,9 +3,7 @@ using UnityEngine.UI;
 using BestHTTP;
 using BestHTTP.SocketIO;
 using BestHTTP.SocketIO.Events;
-using Newtonsoft.Json;
 using SimpleJSON;
-using Assets.Scripts;
 
 /// <summary>
 /// Inspector-set button, image and labels for one hired miner entry.

@@ -5,7 +5,6 @@ using BestHTTP;
 using BestHTTP.SocketIO;
 using BestHTTP.SocketIO.Events;
 using SimpleJSON;
-using Assets.Scripts;
 
 public class LevelChecker : MonoBehaviour
 {

@@ -1,5 +1,4 @@
 using BestHTTP;
-using IO.Swagger.Api;
 
 using UnityEngine;
 using UnityEngine.SceneManagement;

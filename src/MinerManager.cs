@@ -2,7 +2,6 @@ using Action = System.Action;
 
 using UnityEngine;
 using System.Collections.Generic;
-using IO.Swagger.Model;
 using System.Linq;
 using BestHTTP.SocketIO;
 using SimpleJSON;

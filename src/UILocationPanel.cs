@@ -6,16 +6,6 @@ using UnityEngine.SceneManagement;
 using UnityEngine.EventSystems;
 
 /// <summary>
-/// Values are indices into popupPanels, so Notification needs at least seven entries in that array.
-/// </summary>
-public enum LocationPopup
-{
-    HireMiner = 0,
-    PlaceMiner = 1,
-    Notification = 6
-}
-
-/// <summary>
 /// Location-scene HUD that owns the popup panels, refreshes the resource texts every frame and
 /// hosts error and confirm dialogs.
 /// </summary>

@@ -24,7 +24,7 @@ public class UIManager : Singleton<UIManager> {
 
         // Throws when the spot has no placed miner, because GetMinerInSpot uses First.
         MinerStats miner_spot = Singleton<MinerManager>.Instance.GetMinerInSpot(spot.ID);
-        if (miner_spot.Type_ == IO.Swagger.Model.MinerType.Gold)
+        if (miner_spot.Type_ == MinerType.Gold)
         {
             // Placed at the spot's screen position and parented under the location panel.
             goldMinerPopUp = Instantiate(
@@ -35,7 +35,7 @@ public class UIManager : Singleton<UIManager> {
 
             goldMinerPopUp.Init(miner_spot._id);
         }
-        else if(miner_spot.Type_ == IO.Swagger.Model.MinerType.Oaks)
+        else if(miner_spot.Type_ == MinerType.Oaks)
         {
             jalnelixMinerPopup = Instantiate(minerPopupJalnelixPrefab , Camera.main.WorldToScreenPoint(spot.transform.position) , Quaternion.identity , Singleton<UIManager>.Instance.locationPanel.transform);
             jalnelixMinerPopup.Init(miner_spot._id);
