@@ -47,7 +47,12 @@ namespace UnityEngine
         }
         public static T FindObjectOfType<T>() where T : Object
         {
-            return Scene.Live().SelectMany(g => g.components).OfType<T>().FirstOrDefault(c => !IsNull(c));
+            return FindObjectsOfType<T>().FirstOrDefault();
+        }
+        /// <summary>Components of active objects in the running scenes, in hierarchy order.</summary>
+        public static T[] FindObjectsOfType<T>() where T : Object
+        {
+            return Scene.Live().SelectMany(g => g.components).OfType<T>().Where(c => !IsNull(c)).ToArray();
         }
     }
 

@@ -71,7 +71,7 @@ namespace UnityEngine
         /// <summary>The running objects in hierarchy order, roots in creation order.</summary>
         internal static IEnumerable<GameObject> Live()
         {
-            return objects.Where(g => g.transform.parent is null && !g.asset).ToList().SelectMany(g => Hierarchy(g, false));
+            return objects.Where(g => g.transform.parent is null && !g.asset).ToList().SelectMany(g => Hierarchy(g, true));
         }
         internal static IEnumerable<GameObject> Hierarchy(GameObject go, bool activeOnly)
         {
