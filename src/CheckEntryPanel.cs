@@ -60,7 +60,9 @@ public class CheckEntryPanel : MonoBehaviour
         // args[0] carries the JSON payload with a locations array.
         var jsonLoggedInUser = JSON.Parse(@args[0].ToString());
         int count = jsonLoggedInUser["locations"].Count;
-        
+        for (int i = 0; i < count; i++)
+            locationsScrollList.itemList.Add(LocationManager.Instance.GetLocationByRank((byte)jsonLoggedInUser["locations"][i]["rank"].AsInt));
+
         
         locationsScrollList.RefreshDisplay();
     }

@@ -18,6 +18,7 @@ public class ListItemButton : MonoBehaviour
         item = currentItem;
         // Reference to the relevant scroll list.
         locationsScrollList = currentScrollList;
+        nameLabel.text = item.City;
         // Set the button event.
         button.onClick.AddListener(() =>     // set the button event
         {

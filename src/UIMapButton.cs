@@ -3,7 +3,7 @@ using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 
 /// <summary>
-/// Map pin carrying a rank value; Click currently does nothing.
+/// Map pin carrying a rank value; Click enters or offers that location.
 /// </summary>
 public class UIMapButton : MonoBehaviour {
     [SerializeField]
@@ -11,5 +11,6 @@ public class UIMapButton : MonoBehaviour {
     public int Rank;
     public void Click()
     {
+        FindObjectOfType<UIWorld>().EnterLocation(Rank);
     }
 }
