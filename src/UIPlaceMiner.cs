@@ -24,13 +24,15 @@ public class UIPlaceMiner : MonoBehaviour
     private void Awake()
     {
         SetSliderText();
-        jalnelixFilterToggle.isOn = PlayerPrefs.GetInt("Jalnelix") == 1;
-        goldFilterToggle.isOn = PlayerPrefs.GetInt("Gold") == 1;
-        idleFilterToggle.isOn = PlayerPrefs.GetInt("Idle") == 1;
-        busyFilterToggle.isOn = PlayerPrefs.GetInt("Busy") == 1;
+        // Read before any toggle changes, since each change runs Refresh, which saves the toggles.
+        int jalnelix = PlayerPrefs.GetInt("Jalnelix"), gold = PlayerPrefs.GetInt("Gold"), idle = PlayerPrefs.GetInt("Idle"), busy = PlayerPrefs.GetInt("Busy"), duration = PlayerPrefs.GetInt("Duration");
+        jalnelixFilterToggle.isOn = jalnelix == 1;
+        goldFilterToggle.isOn = gold == 1;
+        idleFilterToggle.isOn = idle == 1;
+        busyFilterToggle.isOn = busy == 1;
         // Name order is not stored; it is kept as the opposite of duration order by
         // SortValueChanged.
-        durationOrderToggle.isOn = PlayerPrefs.GetInt("Duration") == 1;
+        durationOrderToggle.isOn = duration == 1;
     }
 
     private void OnEnable()

@@ -116,8 +116,8 @@ namespace UnityEngine
         {
             bool now = go.Live;
             if (now == was) return;
-            foreach (MonoBehaviour mb in Behaviours(go))
-                if (now) Wake(mb); else Disable(mb);
+            if (now) foreach (MonoBehaviour mb in Behaviours(go)) Wake(mb);
+            else foreach (MonoBehaviour mb in Hierarchy(go, false).SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList()) Disable(mb);
         }
 
         internal static void DestroyNow(Object obj)
