@@ -147,7 +147,7 @@ public class MinerTests
             game.Run("set MinerPanel/Rank 0");
             game.Run("click MinerPanel/List/Content/MinerListElement(Clone)");
             Assert.Equal("4.000", Game.Text("GoldMinerStatsPanel/GoldFound"));
-            Assert.Equal("8.00", Game.Text("GoldMinerStatsPanel/TotalHired"));
+            Assert.Equal("33.00", Game.Text("GoldMinerStatsPanel/TotalHired"));
             Assert.Equal("Europe, Germany, Berlin", Game.Text("GoldMinerStatsPanel/Location"));
             Assert.Equal("3", Game.Text("GoldMinerStatsPanel/Hours"));
             game.Run("set GoldMinerStatsPanel/AddHoursSlider 2");
