@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 
 public class HexTile : MonoBehaviour
@@ -6,10 +7,9 @@ public class HexTile : MonoBehaviour
     public int y;
     public HexTile[] GetNeighbours()
     {
-        // Tiles are found by name, e.g. Hex_3_5 for x 3, y 5.
-        var left = GameObject.Find(string.Format("Hex_{0}_{1}", x - 1, y));
-        var right = GameObject.Find(string.Format("Hex_{0}_{1}", x + 1, y));
-        return null;
-        
+        // Tiles are found by the names Map gives them, e.g. HexTile_3_5 for x 3, y 5.
+        var left = GameObject.Find(string.Format("HexTile_{0}_{1}", x - 1, y));
+        var right = GameObject.Find(string.Format("HexTile_{0}_{1}", x + 1, y));
+        return new[] { left, right }.Where(tile => tile != null).Select(tile => tile.GetComponent<HexTile>()).ToArray();
     }
 }

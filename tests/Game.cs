@@ -43,7 +43,12 @@ public sealed class Game : IDisposable
     public void Run(string command) { Assert.Equal("", Player.Execute(command)); }
     public void Until(Func<bool> condition, double seconds = 10) { Assert.True(Player.Until(condition, seconds), "timed out"); }
     public static GameObject Find(string path) { return GameObject.Find(path); }
-    public static string Text(string path) { return Find(path).GetComponent<Text>().text; }
+    /// <summary>The text of a label or an input field.</summary>
+    public static string Text(string path)
+    {
+        GameObject go = Find(path);
+        return go.GetComponent<Text>() ? go.GetComponent<Text>().text : go.GetComponent<InputField>().text;
+    }
     public static object Field(object target, string name)
     {
         for (Type t = target.GetType(); t != null; t = t.BaseType)

@@ -78,6 +78,9 @@ public class StartTests
             Assert.Contains("signature", Game.Text("Canvas/Message"));
             game.Run("click TryAgain");
             Assert.Equal("ServerConnect", game.Scene);
+            game.Until(() => game.Scene == "ServerConnectionError");
+            game.Run("click BackToLogin");
+            Assert.Equal("MainMenu", game.Scene);
         }
     }
 }
