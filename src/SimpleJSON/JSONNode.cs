@@ -86,7 +86,6 @@ namespace SimpleJSON
                 int v;
                 return int.TryParse(Value, NumberStyles.Integer, CultureInfo.InvariantCulture, out v) ? v : 0;
             }
-            set { Value = value.ToString(CultureInfo.InvariantCulture); }
         }
 
         /// <summary>
@@ -99,7 +98,6 @@ namespace SimpleJSON
                 float v;
                 return float.TryParse(Value, NumberStyles.Float, CultureInfo.InvariantCulture, out v) ? v : 0f;
             }
-            set { Value = value.ToString("R", CultureInfo.InvariantCulture); }
         }
 
         /// <summary>
@@ -112,7 +110,6 @@ namespace SimpleJSON
                 bool v;
                 return bool.TryParse(Value, out v) && v;
             }
-            set { Value = value ? "true" : "false"; }
         }
 
         public static implicit operator JSONNode(string s)
