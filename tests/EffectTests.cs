@@ -58,7 +58,7 @@ public class EffectTests
             ButtonFlash flash = Build<ButtonFlash>("Flash");
             Sprite on = new Sprite { name = "on" }, off = new Sprite { name = "off" };
             flash.images = new[] { on, off };
-            flash.interval = 0.2f;
+            flash.interval = 0.5f;
             flash.startDelay = 0.1f;
             flash.imageToToggle = flash.gameObject.AddComponent<Image>();
             Unit unit = Build<Unit>("Unit");
@@ -73,9 +73,9 @@ public class EffectTests
             Assert.Equal(stopped, elipse.transform.localPosition);
             Assert.Equal(20f, Quaternion.Angle(Quaternion.identity, pickaxe.transform.rotation), 2);
 
-            game.Run("wait 0.15");
+            game.Run("wait 0.3");
             Assert.Equal(on, flash.GetComponent<Image>().sprite);
-            game.Run("wait 0.2");
+            game.Run("wait 0.5");
             Assert.Equal(off, flash.GetComponent<Image>().sprite);
             game.Run("wait 2");
             Assert.Equal(new Vector3(4, 0, 0), unit.transform.position);

@@ -177,7 +177,8 @@ namespace UnityEngine
 
             foreach (Coroutine c in coroutines.ToList())
             {
-                if (!c.done && (Object.IsNull(c.owner) || !Object.IsNull(c.owner.gameObject) && !c.owner.gameObject.Live && c.owner.awoken)) c.done = true;
+                // A coroutine ends with its behaviour, or when its object stops running.
+                if (Object.IsNull(c.owner) || c.owner.awoken && !c.owner.gameObject.Live) c.done = true;
                 if (c.done) { coroutines.Remove(c); continue; }
                 if (c.waitingFor is Coroutine inner ? inner.done : c.frame < Time.frameCount) Step(c);
             }
