@@ -165,7 +165,6 @@ namespace UnityEngine
         {
             Time.unscaledDeltaTime = deltaTime;
             Time.deltaTime = deltaTime * Time.timeScale;
-            Time.time += Time.deltaTime;
             Time.frameCount++;
             if (pending != null) LoadPending();
 
