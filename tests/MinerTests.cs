@@ -40,7 +40,7 @@ public class MinerTests
             Assert.Equal("You have bought miner Zed and he can be placed on any location up to level 2", Game.Text("ErrorPopup(Clone)/Message"));
             game.Run("click MinerPanel/Gold");
             game.Run("click MinerPanel/Idle");
-            Assert.Equal(new[] { "Zed" }, Listed("MinerPanel"));
+            game.Until(() => Listed("MinerPanel").SequenceEqual(new[] { "Zed" }));
 
             game.Run("type NewMinerPanel/Name Max");
             game.Run("set NewMinerPanel/Hours 24");
@@ -130,7 +130,7 @@ public class MinerTests
             Assert.True(stock >= 1.5f);
             game.Run("mouse 100 160 click");
             game.Until(() => Game.Text("HUD/Gold") == (12.5f + stock).ToString("n3"));
-            Assert.Equal(4 + stock, MinerManager.Instance.miners.Values.Single(m => m.name == "Jack").goldFound);
+            game.Until(() => MinerManager.Instance.miners.Values.Single(m => m.name == "Jack").goldFound == 4 + stock);
         }
     }
 
@@ -156,7 +156,7 @@ public class MinerTests
             AudioSource canvasAudio = Game.Find("LocationCanvas").GetComponent<AudioSource>();
             Assert.True(canvasAudio.isPlaying && canvasAudio.clip.name == "buy");
             game.Until(() => Game.Text("HUD/Cash") == "980.00");
-            Assert.Equal(5, MinerManager.Instance.miners.Values.Single(m => m.name == "Jack").hireDuration);
+            game.Until(() => MinerManager.Instance.miners.Values.Single(m => m.name == "Jack").hireDuration == 5);
 
             game.Run("click MinerPanel/Jalnelix");
             game.Run("click MinerPanel/Gold");
