@@ -9,15 +9,12 @@ namespace UnityEngine
         public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
         public Vector3 origin { get; }
         public Vector3 direction { get; }
-        public Vector3 GetPoint(float distance) { return origin + direction * distance; }
     }
 
     public struct RaycastHit
     {
         public Collider collider { get; internal set; }
-        public Vector3 point { get; internal set; }
         public float distance { get; internal set; }
-        public Transform transform { get { return collider.transform; } }
     }
 
     public struct Bounds
@@ -86,7 +83,7 @@ namespace UnityEngine
                 if (c.bounds.IntersectRay(ray, out d) && d <= maxDistance)
                 {
                     maxDistance = d;
-                    hitInfo = new RaycastHit { collider = c, distance = d, point = ray.GetPoint(d) };
+                    hitInfo = new RaycastHit { collider = c, distance = d };
                     found = true;
                 }
             }
