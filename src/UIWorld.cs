@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Linq;
 using UnityEngine.UI;
 
 public class UIWorld : MonoBehaviour
@@ -73,6 +74,7 @@ public class UIWorld : MonoBehaviour
         foreach (var info in pinInfos)
         {
             var location = Singleton<LocationManager>.Instance.GetLocationByRank((byte)info.rank);
+            location.readyToCollect = Singleton<MinerManager>.Instance.miners.Values.Any(x => x.location == location.rank.ToString() && x.IsCollectAvailable());
             if (location.purchased)
             {
                 if (location.readyToCollect)

@@ -37,6 +37,12 @@ public class MapTests
             game.Run("mouse 40 50");
             game.Run("mouse 40 50 up");
             Assert.Equal(start + new Vector3(30, 40, 0), Game.Find("UIWorld").transform.position);
+
+            // A purchased location turns yellow once a miner placed there holds stock.
+            game.Run("click Pin1/PinImage");
+            game.Until(() => MinerManager.Instance.miners.Values.Count(m => m.IsCollectAvailable()) == 2, 15);
+            game.Run("click LocationCanvas/HUD/Globe");
+            Assert.Equal(new[] { "pin-yellow", "pin-red", "pin-red" }, new[] { 1, 2, 3 }.Select(r => Pin(r).name));
         }
     }
 

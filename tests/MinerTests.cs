@@ -131,6 +131,23 @@ public class MinerTests
             game.Run("mouse 100 160 click");
             game.Until(() => Game.Text("HUD/Gold") == (12.5f + stock).ToString("n3"));
             game.Until(() => MinerManager.Instance.miners.Values.Single(m => m.name == "Jack").goldFound == 4 + stock);
+
+            // A gold miner past its assigned time keeps its spot until its stock is collected, then goes idle.
+            Hire(game, "Quick", 1, 1);
+            game.Run("click NewMinerPanel/Hire");
+            game.Until(() => MinerManager.Instance.miners.Values.Any(m => m.name == "Quick"));
+            game.Run("mouse 500 100 click");
+            game.Run("click PlaceMinerPanel/Gold");
+            game.Run("click PlaceMinerPanel/Idle");
+            game.Run("click PlaceMinerPanel/List/Content/MinerListElement(Clone)");
+            game.Run("click PlaceMinerPanel/Place");
+            System.Func<MinerStats> quick = () => MinerManager.Instance.miners.Values.Single(m => m.name == "Quick");
+            game.Until(() => !quick().isAvailable && quick().stockInHand > 0, 15);
+            float gold = float.Parse(Game.Text("HUD/Gold"));
+            stock = quick().stockInHand;
+            game.Run("mouse 500 160 click");
+            game.Until(() => Game.Text("HUD/Gold") == (gold + stock).ToString("n3"));
+            game.Until(() => quick().isAvailable && Game.Find("MineSpot2/Miner(Clone)") == null);
         }
     }
 

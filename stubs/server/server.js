@@ -9,11 +9,12 @@
  - Entering a location not yet owned buys it for its cost in cash.
  - Placing a miner: it must be idle and the spot free on an owned location. A gold miner uses
    hoursToAssign (1..hireDuration) of its hours and earns the location's goldperturn per turn
-   until TimeOfStart + AssignedHours turns, then goes idle keeping its stock. A contract miner
+   until TimeOfStart + AssignedHours turns. Past that it stops earning and stays on its spot
+   while it holds stock; with nothing in hand it goes idle. A contract miner
    needs no hours, earns contractPerTurn per turn, at most collectsRemaining turns' worth in hand.
  - miner:calculate credits whole turns since LastCollectTime to stockInHand.
- - Collecting moves stockInHand to the player's gold (gold miner) or jalnelix (contract miner,
-   which uses up one collect; with none left it goes idle).
+ - Collecting moves stockInHand to the player's gold (gold miner, which goes idle when past its
+   assigned time) or jalnelix (contract miner, which uses up one collect; with none left it goes idle).
  - Selling gold: cash += buyer price x amount. Selling jalnelix only takes it away.
  - A contract miner comes only from the portal route POST /portal/contracts.
 */
@@ -115,7 +116,7 @@ function accrue(m, t) {
     m.LastCollectTime += turns * iv;
     changed = true;
   }
-  if (t >= end) { makeIdle(m); changed = true; }
+  if (t >= end && !(m.stockInHand > 0)) { makeIdle(m); changed = true; }
   return changed;
 }
 
@@ -130,6 +131,7 @@ function collect(p, m) {
   } else {
     p.gold = round(p.gold + m.stockInHand);
     m.goldFound = round(m.goldFound + m.stockInHand);
+    if (now() >= m.TimeOfStart + m.AssignedHours * interval(m)) makeIdle(m);
   }
   m.stockInHand = 0;
   return true;
