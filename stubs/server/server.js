@@ -94,6 +94,8 @@ const fail = (socket, message) => socket.emit('game:message', { success: false, 
 const intArg = (v) => (/^\s*-?\d+\s*$/.test(String(v)) ? parseInt(v, 10) : NaN);
 const numArg = (v) => (typeof v === 'string' && v.trim() !== '' ? Number(v) : typeof v === 'number' ? v : NaN);
 
+// When a gold miner's assigned hours run out.
+const workEnd = (m) => m.TimeOfStart + m.AssignedHours * interval(m);
 function makeIdle(m) { m.isAvailable = true; m.location = ''; m.minespot = ''; }
 
 // Credits whole turns since LastCollectTime; returns true when the miner changed.
@@ -108,7 +110,7 @@ function accrue(m, t) {
     m.LastCollectTime += turns * iv;
     return true;
   }
-  const end = m.TimeOfStart + m.AssignedHours * iv;
+  const end = workEnd(m);
   const turns = Math.floor((Math.min(t, end) - m.LastCollectTime) / iv);
   let changed = false;
   if (turns > 0) {
@@ -131,7 +133,7 @@ function collect(p, m) {
   } else {
     p.gold = round(p.gold + m.stockInHand);
     m.goldFound = round(m.goldFound + m.stockInHand);
-    if (now() >= m.TimeOfStart + m.AssignedHours * interval(m)) makeIdle(m);
+    if (now() >= workEnd(m)) makeIdle(m);
   }
   m.stockInHand = 0;
   return true;
