@@ -9,8 +9,8 @@ public class BuyerPrice
 	public string _id;
 	public string name;
 	public int price_index;
-	public DateTime updated_at;
-	public DateTime created_at;
+	public string updated_at;
+	public string created_at;
 }
 
 /// <summary>

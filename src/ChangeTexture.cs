@@ -55,8 +55,10 @@ public class ChangeTexture : MonoBehaviour
     public void BendHex()
     {
         // Bends a copy so other objects sharing the mesh asset stay unchanged; later calls start
-        // from the already bent copy, so bends add up.
+        // from the already bent copy, so bends add up, and the copy they replace is destroyed.
+        Mesh bent = mesh;
         mesh = Instantiate(GetComponent<MeshFilter>().sharedMesh);
+        if (bent) Destroy(bent);
         vertices = mesh.vertices;
 
         // 0 is BendAxis.X, the enum's first value.

@@ -21,6 +21,11 @@ public class CheckEntryPanel : MonoBehaviour
         GlobalConfig.Instance.mySocket.Socket.On("city:locations", OnLocationsForCityLoaded);
     }
 
+    public void OnDestroy()
+    {
+        GlobalConfig.Instance.mySocket.Socket.Off("city:locations", OnLocationsForCityLoaded);
+    }
+
     public void OnEnable()
     {
         // Sends the session token, map location ID, continent and country, all as strings.

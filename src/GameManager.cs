@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using SimpleJSON;
 using BestHTTP.SocketIO.Events;
 using BestHTTP.SocketIO;
@@ -126,12 +127,11 @@ public class GameManager : Singleton<GameManager>
 
     void OnWorldResponse(Socket socket, Packet packet, params object[] args)
     {
-        // Amounts arrive as strings; float.Parse uses the current culture, so a decimal point may
-        // misparse under cultures using a comma.
+        // Amounts arrive as strings with a decimal point, whatever the player's culture.
         var jsonResponse = JSON.Parse(args[0].ToString());
-        cash = float.Parse((string)jsonResponse["user"]["cash"]);
-        greenGold = float.Parse((string)jsonResponse["user"]["gold"]);
-        jalnelix = float.Parse((string)jsonResponse["user"]["jalnelix"]);
+        cash = float.Parse((string)jsonResponse["user"]["cash"], CultureInfo.InvariantCulture);
+        greenGold = float.Parse((string)jsonResponse["user"]["gold"], CultureInfo.InvariantCulture);
+        jalnelix = float.Parse((string)jsonResponse["user"]["jalnelix"], CultureInfo.InvariantCulture);
         firstName = jsonResponse["user"]["name"]["first"].Value;
         lastName = jsonResponse["user"]["name"]["last"].Value;
         receivedPlayerWorld = true;
@@ -167,15 +167,15 @@ public class GameManager : Singleton<GameManager>
     void OnMoneyChange(Socket socket, Packet packet, params object[] args)
     {
         var jsonResponse = JSON.Parse(args[0].ToString());
-        cash = float.Parse((string)jsonResponse["cash"]);
-        greenGold = float.Parse((string)jsonResponse["gold"]);
-        jalnelix = float.Parse((string)jsonResponse["jalnelix"]);
+        cash = float.Parse((string)jsonResponse["cash"], CultureInfo.InvariantCulture);
+        greenGold = float.Parse((string)jsonResponse["gold"], CultureInfo.InvariantCulture);
+        jalnelix = float.Parse((string)jsonResponse["jalnelix"], CultureInfo.InvariantCulture);
     }
 
     void OnServerTime(Socket socket, Packet packet, params object[] args)
     {
         var jsonResponse = JSON.Parse(args[0].ToString());
-        Singleton<GameManager>.Instance.serverTime = System.Convert.ToDouble((string)jsonResponse["currentTime"]);
+        Singleton<GameManager>.Instance.serverTime = System.Convert.ToDouble((string)jsonResponse["currentTime"], CultureInfo.InvariantCulture);
         receivedServerTime = true;
     }
 
@@ -183,14 +183,14 @@ public class GameManager : Singleton<GameManager>
     {
         var jsonResponse = JSON.Parse(args[0].ToString());
         // Both this reply and the settings reply write uvoRate; whichever arrives last wins.
-        Singleton<GameManager>.Instance.uvoRate = (float)System.Convert.ToDouble((string)jsonResponse["uvo_token_percent"]);
+        Singleton<GameManager>.Instance.uvoRate = (float)System.Convert.ToDouble((string)jsonResponse["uvo_token_percent"], CultureInfo.InvariantCulture);
         receivedUVOTokenPrice = true;
     }
 
     void OnGameSettings(Socket socket, Packet packet, params object[] args)
     {
         var jsonResponse = JSON.Parse(args[0].ToString());
-        Singleton<GameManager>.Instance.uvoRate = (float)System.Convert.ToDouble((string)jsonResponse["uvo_token_percent"]);
+        Singleton<GameManager>.Instance.uvoRate = (float)System.Convert.ToDouble((string)jsonResponse["uvo_token_percent"], CultureInfo.InvariantCulture);
         // Only entries for the "oakzmining" game are applied; values are read as integers, so
         // fractional settings are truncated.
         for (int i = 0; i < jsonResponse["global"].Count; i++)

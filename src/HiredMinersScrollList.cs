@@ -31,7 +31,7 @@ public class HiredMinersScrollList : MonoBehaviour
         // A destroyed component converts to false in Unity, so its children are left alone.
         if (this)
         {
-            foreach (Transform child in transform)
+            foreach (Transform child in contentPanel)
             {
                 // Destroy is deferred to frame end, so old children still exist while AddButtons
                 // runs.

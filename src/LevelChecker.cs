@@ -47,6 +47,7 @@ public class LevelChecker : MonoBehaviour
             Debug.Log(e.Message, this);
         }
 
+        GlobalConfig.Instance.mySocket.Socket.Off("game:sceneStats", this.OnSceneStats);
         GlobalConfig.Instance.mySocket.Socket.On("game:sceneStats", this.OnSceneStats);
     }
 

@@ -55,8 +55,8 @@ public class LoginManager : MonoBehaviour
     //Sends Http request with username and password and authenticates the User
     public void handleLoginPress(Button button)
     {
-        // Disabled so repeated presses do not send duplicate requests; it is re-enabled only on a
-        // failed login, never on a transport error.
+        // Disabled so repeated presses do not send duplicate requests; it is re-enabled on a failed
+        // login or a transport error.
         button.GetComponent<Button>().interactable = false;
         usernameInput = GameObject.Find("usernameInput").GetComponent<InputField>();
         passwordInput = GameObject.Find("passwordInput").GetComponent<InputField>();
@@ -64,6 +64,13 @@ public class LoginManager : MonoBehaviour
         HTTPRequest request = new HTTPRequest(new Uri(GlobalConfig.Instance.API_URL + GlobalConfig.Instance.CURRENT_API_VERSION + GlobalConfig.Instance.LOGIN_URL), HTTPMethods.Post, (req, res) =>
         {
             Text loginResult = GameObject.Find("loginResult").GetComponent<Text>();
+            // A transport error (network down or timeout) brings no response.
+            if (res == null)
+            {
+                loginResult.text = "Could not reach the server";
+                button.GetComponent<Button>().interactable = true;
+                return;
+            }
             var parsedData = JSON.Parse(res.DataAsText);
             // Convert.ToBoolean accepts only "True" or "False" in any case; any other value,
             // including a missing field, throws inside the callback.
@@ -97,8 +104,9 @@ public class LoginManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Splits on '.' and decodes one of the three parts as ASCII; a token with fewer parts throws
-    /// IndexOutOfRangeException, and an unknown part yields an empty string.
+    /// Splits on '.' and decodes one of the three parts, the payload as UTF-8 and the others as ASCII;
+    /// a token with fewer parts throws IndexOutOfRangeException, and an unknown part yields an empty
+    /// string.
     /// </summary>
     public string decodeJWT(string JWTToken, tokenPart tokenPart)
     {
@@ -113,7 +121,7 @@ public class LoginManager : MonoBehaviour
                 break;
             case tokenPart.payload:
                 decodedBytes = Base64UrlDecode(parts[1]);
-                decoded = System.Text.Encoding.ASCII.GetString(decodedBytes);
+                decoded = System.Text.Encoding.UTF8.GetString(decodedBytes);
                 break;
             case tokenPart.signature:
                 decodedBytes = Base64UrlDecode(parts[2]);

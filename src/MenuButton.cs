@@ -82,19 +82,19 @@ public class MenuButton : MonoBehaviour
         }
         else if(id == (int)Panel.Global)
         {
-            // With nothing open and outside the Map scene, Global shows the panel at index 6.
+            // With nothing open and outside the Map scene, Global shows or hides the panel at index 6.
             if (SceneManager.GetActiveScene().name != "Map")
             {
-                panels[(int)Panel.Global].SetActive(true);
+                panels[(int)Panel.Global].SetActive(!panels[(int)Panel.Global].activeSelf);
                 curPanel = Panel.Global;
                 return;
             }
         }
-        // A different id closes the current panel, unless it is Global, and opens the new one. The
-        // same id again closes it and falls back to Global.
+        // A different id closes the current panel (for Global, the exit panel where there is one) and
+        // opens the new one. The same id again closes it and falls back to Global.
         if (curPanel != (Panel)id)
         {
-            if (curPanel != Panel.Global)
+            if (panels[(int)curPanel])
             {
                 panels[(int)curPanel].SetActive(false);
             }

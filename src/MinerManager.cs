@@ -143,6 +143,7 @@ public class MinerManager : Singleton<MinerManager>
         obj.Add("minerRank", rank.ToString());
 
         // The reply handler is attached before the request is emitted.
+        GlobalConfig.Instance.mySocket.Socket.Off("miner:hired", OnMinerHired);
         GlobalConfig.Instance.mySocket.Socket.On("miner:hired" , OnMinerHired);
         GlobalConfig.Instance.mySocket.Socket.Emit("miner:hire", obj);
     }
@@ -174,6 +175,7 @@ public class MinerManager : Singleton<MinerManager>
         obj.Add("locationID", Singleton<LocationManager>.Instance.LastLoadedLocation.rank.ToString());
 
         GlobalConfig.Instance.mySocket.Socket.Emit("miner:assignToMinespot", obj);
+        GlobalConfig.Instance.mySocket.Socket.Off("miner:assignToMinespot", OnMinerPlacesOnMinespot);
         GlobalConfig.Instance.mySocket.Socket.On("miner:assignToMinespot", OnMinerPlacesOnMinespot);
     }
 
@@ -205,6 +207,7 @@ public class MinerManager : Singleton<MinerManager>
     {
         // Sent with an empty payload.
         Dictionary<string, string> obj = new Dictionary<string, string>(); 
+        GlobalConfig.Instance.mySocket.Socket.Off("miner:collectAll", OnCollectAll);
         GlobalConfig.Instance.mySocket.Socket.On("miner:collectAll", OnCollectAll);
         GlobalConfig.Instance.mySocket.Socket.Emit("miner:collectAll" , obj);
     }

@@ -10,8 +10,8 @@ public class MinerRank
 	public float bag;
 	public string _id;
 	public string name;
-	public DateTime updated_at;
-	public DateTime created_at;
+	public string updated_at;
+	public string created_at;
 }
 
 /// <summary>

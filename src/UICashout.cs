@@ -3,6 +3,7 @@ using BestHTTP.SocketIO;
 using SimpleJSON;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -221,9 +222,10 @@ public class UICashout : MonoBehaviour
 
             Dictionary<string, string> args = new Dictionary<string, string>();
             args.Add("BuyerIndex", goldBuyerIndex.ToString());
-            args.Add("amount", GoldAmount.ToString());
-            // A handler is added on every confirmed sale, before the emit, so it is in place when
-            // the reply comes.
+            args.Add("amount", GoldAmount.ToString(CultureInfo.InvariantCulture));
+            // The handler is put in place before the emit, once, so it is there when the reply
+            // comes and runs once per reply.
+            GlobalConfig.Instance.mySocket.Socket.Off("gold:sell", OnGoldSell);
             GlobalConfig.Instance.mySocket.Socket.On("gold:sell", OnGoldSell);
             GlobalConfig.Instance.mySocket.Socket.Emit("gold:sell", args);
             // Cleared right after emitting; the args already hold the amount as a string.
@@ -242,7 +244,8 @@ public class UICashout : MonoBehaviour
         if (result)
         {
             Dictionary<string, string> args = new Dictionary<string, string>();
-            args.Add("amount", JalnelixAmount.ToString());
+            args.Add("amount", JalnelixAmount.ToString(CultureInfo.InvariantCulture));
+            GlobalConfig.Instance.mySocket.Socket.Off("jalnelix:sell", OnJalnelixSell);
             GlobalConfig.Instance.mySocket.Socket.On("jalnelix:sell", OnJalnelixSell);
             GlobalConfig.Instance.mySocket.Socket.Emit("jalnelix:sell", args);
             jalnelixAmountInput.text = 0.ToString();

@@ -30,19 +30,22 @@ public class UIMinerPanel : MonoBehaviour
     [SerializeField]
     private Toggle nameOrderToggle;
     
-    void Start()
+    // Awake, as OnEnable's Refresh saves the toggles before a Start could read them back.
+    void Awake()
     {
         rankSlider.minValue = 0;
         // Slider value 0 means no rank filter, so the range is 0 to the rank count.
         rankSlider.maxValue = Singleton<GameManager>.Instance.MinerRanks.Count;
         rankSlider.value = 0;
 
-        // Keys never saved read as 0, so every toggle starts off on first run.
-        jalnelixFilterToggle.isOn = (PlayerPrefs.GetInt("Jalnelix") == 1);
-        goldFilterToggle.isOn = (PlayerPrefs.GetInt("Gold") == 1);
-        idleFilterToggle.isOn = (PlayerPrefs.GetInt("Idle") == 1);
-        busyFilterToggle.isOn = (PlayerPrefs.GetInt("Busy") == 1);
-        durationOrderToggle.isOn = (PlayerPrefs.GetInt("Duration") == 1);
+        // Keys never saved read as 0, so every toggle starts off on first run. All are read before any
+        // toggle changes, since each change runs Refresh, which saves the toggles.
+        int jalnelix = PlayerPrefs.GetInt("Jalnelix"), gold = PlayerPrefs.GetInt("Gold"), idle = PlayerPrefs.GetInt("Idle"), busy = PlayerPrefs.GetInt("Busy"), duration = PlayerPrefs.GetInt("Duration");
+        jalnelixFilterToggle.isOn = (jalnelix == 1);
+        goldFilterToggle.isOn = (gold == 1);
+        idleFilterToggle.isOn = (idle == 1);
+        busyFilterToggle.isOn = (busy == 1);
+        durationOrderToggle.isOn = (duration == 1);
 
     }
 
@@ -56,7 +59,7 @@ public class UIMinerPanel : MonoBehaviour
 	}
 
     /// <summary>
-    /// Saves the toggles before rebuilding so the next Start restores the same filters; minimum
+    /// Saves the toggles before rebuilding so the next Awake restores the same filters; minimum
     /// rank is never used here.
     /// </summary>
     public void Refresh()

@@ -51,6 +51,7 @@ public class UnionScript : MonoBehaviour
             yield return StartCoroutine(RotateObject(car.transform, pointA, 3.0f));
             yield return StartCoroutine(MoveObject(car.transform, left.position,
                     pointA.position, 3.0f));
+            yield return StartCoroutine(RotateObject(car.transform, pointB, 3.0f));
         }
     }
 
@@ -73,7 +74,7 @@ public class UnionScript : MonoBehaviour
     {
         var i = 0.0f;
         var rate = 1.0f / time;
-        Vector3 _direction = (endPos.position - transform.position).normalized;
+        Vector3 _direction = (endPos.position - thisTransform.position).normalized;
         //create the rotation we need to be in to look at the target
         Quaternion _lookRotation = Quaternion.LookRotation(_direction);
         while (i < 1.0f)

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -56,6 +57,20 @@ public class CashoutTests
             Assert.Equal("Ada you are selling 2.000 Jalnelix for 0.100 UVO please confirim", Game.Text("ConfirmPopup(Clone)/Message"));
             game.Run("click ConfirmPopup(Clone)/Ok");
             game.Until(() => Game.Text("HUD/Jalnelix") == "1.000");
+
+            CultureInfo old = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                game.Run("set JalnelixTab/Amount 0.5");
+                game.Run("click JalnelixTab/Sell");
+                game.Run("click ConfirmPopup(Clone)/Ok");
+                game.Until(() => GameManager.Instance.jalnelix == 0.5f);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = old;
+            }
         }
     }
 

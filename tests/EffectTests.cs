@@ -96,6 +96,13 @@ public class EffectTests
             game.Run("wait 1");
             Assert.False(union.miner.activeSelf);
             Assert.InRange(union.car.transform.position.x, 1f, 9f);
+            // The car turns toward each next point from where the car is, B included on every pass.
+            union.transform.position = new Vector3(20, 0, 20);
+            Time.timeScale = 10;
+            game.Until(() => union.car.transform.position.z > 0);
+            Assert.Equal(0f, Quaternion.Angle(Quaternion.LookRotation(new Vector3(0, 0, 1)), union.car.transform.rotation), 1);
+            game.Until(() => union.car.transform.position.z == 0 && union.car.transform.position.x > 0);
+            Assert.Equal(0f, Quaternion.Angle(Quaternion.LookRotation(new Vector3(1, 0, 0)), union.car.transform.rotation), 1);
 
             BudgetAnimations budget = Build<BudgetAnimations>("Budget");
             budget.anim = new[] { union.anim };

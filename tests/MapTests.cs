@@ -115,6 +115,14 @@ public class MapTests
             var panel = Object.FindObjectOfType<EnterLocationPanel>();
             Assert.Same(LocationManager.Instance.GetLocationByRank(1), Game.Field(panel, "item"));
             Assert.Equal("WorldCanvas", panel.transform.parent.name);
+
+            game.Run("click Pin1/PinImage");
+            game.Until(() => game.Scene == "Berlin");
+            game.Run("click HUD/Globe");
+            game.Until(() => game.Scene == "Map"); // back in Germany, whose city list is asked for again
+            game.Until(() => Game.Find("ListItemButton(Clone)") != null);
+            game.Run("wait 0.5");
+            Assert.Single(Object.FindObjectsOfType<ListItemButton>());
         }
     }
 

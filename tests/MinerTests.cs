@@ -183,8 +183,9 @@ public class MinerTests
 
             game.Run("click HUD/Globe");
             game.Run("click HUD/Miners");
+            Assert.Equal(new[] { "Carl" }, Listed("MinerPanel"));
+            game.Run("click MinerPanel/Jalnelix");
             game.Run("click MinerPanel/Gold");
-            game.Run("click MinerPanel/Busy");
             game.Run("click MinerPanel/List/Content/MinerListElement(Clone)");
             game.Run("click GoldMinerStatsPanel/GoToLocation");
             Assert.Equal("Berlin", game.Scene);

@@ -17,6 +17,13 @@ public class StartTests
             Assert.True(Game.Find("LoginButton").GetComponent<Button>().interactable);
             Assert.True(Game.Find("QuitButton").GetComponent<Button>().interactable);
 
+            string api = GlobalConfig.Instance.API_URL;
+            GlobalConfig.Instance.API_URL = "http://127.0.0.1:1/api/"; // nothing listens there
+            game.Run("click LoginButton");
+            game.Until(() => Game.Find("LoginButton").GetComponent<Button>().interactable);
+            Assert.Equal("Could not reach the server", Game.Text("loginResult"));
+            GlobalConfig.Instance.API_URL = api;
+
             game.Run("type passwordInput goldrush");
             game.Run("click LoginButton");
             Assert.False(Game.Find("LoginButton").GetComponent<Button>().interactable);

@@ -171,6 +171,13 @@ namespace BestHTTP.SocketIO
             return this;
         }
 
+        /// <summary>Removes that handler from the event.</summary>
+        public void Off(string eventName, SocketIOCallback callback)
+        {
+            lock (handlers)
+                if (handlers.TryGetValue(eventName, out List<SocketIOCallback> list)) list.Remove(callback);
+        }
+
         /// <summary>Sends the event with its arguments (objects/dictionaries as JSON); no args sends none.</summary>
         public Socket Emit(string eventName, params object[] args)
         {
