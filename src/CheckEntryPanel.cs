@@ -63,10 +63,10 @@ public class CheckEntryPanel : MonoBehaviour
         Debug.Log(args[0].ToString());
 
         // args[0] carries the JSON payload with a locations array.
-        var jsonLoggedInUser = JSON.Parse(@args[0].ToString());
-        int count = jsonLoggedInUser["locations"].Count;
+        var jsonResponse = JSON.Parse(@args[0].ToString());
+        int count = jsonResponse["locations"].Count;
         for (int i = 0; i < count; i++)
-            locationsScrollList.itemList.Add(LocationManager.Instance.GetLocationByRank((byte)jsonLoggedInUser["locations"][i]["rank"].AsInt));
+            locationsScrollList.itemList.Add(LocationManager.Instance.GetLocationByRank((byte)jsonResponse["locations"][i]["rank"].AsInt));
 
         
         locationsScrollList.RefreshDisplay();

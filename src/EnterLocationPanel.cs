@@ -49,9 +49,9 @@ public class EnterLocationPanel : MonoBehaviour
         Debug.Log(packet.ToString());
         Debug.Log(args[0].ToString());
 
-        var jsonLoggedInUser = JSON.Parse(@args[0].ToString());
+        var jsonResponse = JSON.Parse(@args[0].ToString());
 
-        Debug.Log(jsonLoggedInUser["allowEnter"]);
+        Debug.Log(jsonResponse["allowEnter"]);
     }
 
 }

@@ -6,7 +6,7 @@ using SimpleJSON;
 using UnityEngine.SceneManagement;
 using BestHTTP.Authentication;
 /**
- * This is sc ripts is used for Login management.
+ * This script is used for Login management.
  * It authenticates the username and Password through http request
  * If the response reports no success login fails otherwise login succeeds.
  * */
@@ -15,7 +15,7 @@ public class LoginManager : MonoBehaviour
     //For http request
     InputField usernameInput;
     InputField passwordInput;
-    GameObject tokenLoginModelGo;
+    GameObject tokenLoginModalGo;
 
     //For JWT token
     public enum tokenPart { header, payload, signature };
@@ -23,12 +23,12 @@ public class LoginManager : MonoBehaviour
 
 
     //Login from token recived from laravel.
-    public void LoginWithToken(string jsonVlaue)
+    public void LoginWithToken(string jsonValue)
     {
         // The modal is shown before parsing so the player sees progress; if parsing or decoding
         // throws, it stays visible and no scene loads.
-        tokenLoginModelGo.SetActive(true);
-        LoginWIthTokenModel loginModel =  JsonUtility.FromJson<LoginWIthTokenModel>(jsonVlaue);
+        tokenLoginModalGo.SetActive(true);
+        LoginWIthTokenModel loginModel =  JsonUtility.FromJson<LoginWIthTokenModel>(jsonValue);
         string token = loginModel.Token;
         GlobalConfig.Instance.sessionKey = loginModel.Key;
         GlobalConfig.Instance.sessionToken = token;
@@ -44,8 +44,8 @@ public class LoginManager : MonoBehaviour
     //Set up the login UI and request a token from the page
     void Start()
     {
-        tokenLoginModelGo = GameObject.Find("TokenLoginModal");
-        tokenLoginModelGo.SetActive(false);
+        tokenLoginModalGo = GameObject.Find("TokenLoginModal");
+        tokenLoginModalGo.SetActive(false);
         // Asks the hosting page to call back into LoginWithToken; outside a browser build nothing
         // answers and the password form is the only way in.
         Application.ExternalCall("SendToken",new object[] {});

@@ -23,14 +23,14 @@ public class Map: MonoBehaviour {
     for(int x=0; x<width; x++){
       for(int y=0; y<height; y++){
 
-        float replaced_xOffset = x * xOffset;
+        float xPos = x * xOffset;
         // Odd rows shift half a tile along x so the rows interlock. For example, x=2, y=1 lands at
         // x 1.755 and z 0.612.
         if(y%2==1){
-          replaced_xOffset += xOffset/2f;
+          xPos += xOffset/2f;
         }
         
-        GameObject hex = (GameObject)Instantiate(hexPrefab, new Vector3(replaced_xOffset, 0f, y * zOffset), Quaternion.identity);
+        GameObject hex = (GameObject)Instantiate(hexPrefab, new Vector3(xPos, 0f, y * zOffset), Quaternion.identity);
         hex.name = "HexTile_"+x+"_"+y;
         hex.GetComponent<HexTile>().x = x;
         hex.GetComponent<HexTile>().y = y;

@@ -227,7 +227,7 @@ public class MinerManager : Singleton<MinerManager>
     /// Static, so it is shared by every instance. It starts null, so the first reply that carries a
     /// cache ID is processed.
     /// </summary>
-    private static string minerListCashedId = null;
+    private static string minerListCachedId = null;
 
 
     public void GetHiredMinersFromServer()
@@ -247,9 +247,9 @@ public class MinerManager : Singleton<MinerManager>
         string cacheID = (string) data["MinerListCasheId"];
         // An unchanged cache ID means the list is the same, so the rebuild, model reload and panel
         // refresh are all skipped.
-        if (cacheID != minerListCashedId)
+        if (cacheID != minerListCachedId)
         { 
-            minerListCashedId = cacheID;
+            minerListCachedId = cacheID;
         }
         else
         {

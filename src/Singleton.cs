@@ -2,27 +2,27 @@ using UnityEngine;
 
 public abstract class Singleton<T> : MonoBehaviour where T : Singleton<T>
 {
-	private static T instnace;
+	private static T instance;
 
 	public static T Instance
 	{
-		get { return instnace; }
+		get { return instance; }
 	}
 
 	protected virtual void Awake()
 	{
 		// Later copies are destroyed at once, so the first instance wins. Instance stays null
 		// until that first Awake.
-		if (instnace != null)
+		if (instance != null)
 		{
-			if (instnace != this)
+			if (instance != this)
 			{
 				DestroyImmediate(gameObject);
 			}
 		}
 		else
 		{
-			instnace = this as T;
+			instance = this as T;
 			DontDestroyOnLoad(transform);
 		}
 

@@ -8,7 +8,7 @@ public class UIConfirmMsg : MonoBehaviour {
     [SerializeField]
     private Text msgTxt;
 
-    private Action<bool> dialogResultAciton;
+    private Action<bool> dialogResultAction;
 
     /// <summary>
     /// Keeps the callback until the next Init; Ok and Cancel report true or false and then hide the
@@ -16,20 +16,20 @@ public class UIConfirmMsg : MonoBehaviour {
     /// </summary>
     public void Init(Action<bool> dialogResult, string msg)
     {
-        dialogResultAciton = dialogResult;
+        dialogResultAction = dialogResult;
         msgTxt.text = msg;
     }
 
     public void Ok()
     {
        // The callback runs before the dialog is hidden.
-       dialogResultAciton?.Invoke(true);
+       dialogResultAction?.Invoke(true);
         gameObject.SetActive(false);
     }
 
     public void Cancel()
     {
-        dialogResultAciton?.Invoke(false);
+        dialogResultAction?.Invoke(false);
         gameObject.SetActive(false); 
     }
 }
