@@ -63,7 +63,7 @@ public class CheckEntryPanel : MonoBehaviour
         Debug.Log(args[0].ToString());
 
         // args[0] carries the JSON payload with a locations array.
-        var jsonResponse = JSON.Parse(@args[0].ToString());
+        var jsonResponse = JSON.Parse(args[0].ToString());
         int count = jsonResponse["locations"].Count;
         for (int i = 0; i < count; i++)
             locationsScrollList.itemList.Add(LocationManager.Instance.GetLocationByRank((byte)jsonResponse["locations"][i]["rank"].AsInt));

@@ -49,7 +49,7 @@ public class EnterLocationPanel : MonoBehaviour
         Debug.Log(packet.ToString());
         Debug.Log(args[0].ToString());
 
-        var jsonResponse = JSON.Parse(@args[0].ToString());
+        var jsonResponse = JSON.Parse(args[0].ToString());
 
         Debug.Log(jsonResponse["allowEnter"]);
     }

@@ -62,7 +62,7 @@ public class LevelChecker : MonoBehaviour
     private void mobile()
     {
         GameObject canvasPrefab = Resources.Load("LocationCanvas_Mobile") as GameObject;
-        GameObject Copy = (GameObject)Instantiate(canvasPrefab, new Vector3(0, 0, 0), Quaternion.identity);
+        GameObject Copy = Instantiate(canvasPrefab, new Vector3(0, 0, 0), Quaternion.identity);
         Copy.name = "LocationCanvas";
     }
 }

@@ -25,7 +25,7 @@ public class ListItemButton : MonoBehaviour
             // Each click spawns a new EnterLocationPanel. This requires an object named
             // WorldCanvas to exist in the scene.
             GameObject enterLocationPrefab = Resources.Load("EnterLocationPanel") as GameObject;
-            GameObject newObj = (GameObject)Instantiate(enterLocationPrefab, enterLocationPrefab.transform.position, enterLocationPrefab.transform.rotation); 
+            GameObject newObj = Instantiate(enterLocationPrefab, enterLocationPrefab.transform.position, enterLocationPrefab.transform.rotation); 
             // Passing false keeps the prefab's local position instead of its world position.
             newObj.transform.SetParent(GameObject.Find("WorldCanvas").transform, false);
             newObj.transform.localScale = new Vector3(1, 1, 1);

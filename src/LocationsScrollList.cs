@@ -39,7 +39,7 @@ public class LocationsScrollList : MonoBehaviour
             // The prefab is loaded again on every pass of the loop.
             GameObject btnPrefab = Resources.Load("Map/ListItemButton") as GameObject;
 
-            GameObject newObj = (GameObject)Instantiate(btnPrefab, btnPrefab.transform.position, btnPrefab.transform.rotation); // Instantiate the ListItemButton Prefab.
+            GameObject newObj = Instantiate(btnPrefab, btnPrefab.transform.position, btnPrefab.transform.rotation); // Instantiate the ListItemButton Prefab.
             newObj.transform.SetParent(this.gameObject.transform, false);       // Parent the Prefab to this list. 
 
             newObj.transform.localScale = new Vector3(1, 1, 1);

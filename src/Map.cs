@@ -30,7 +30,7 @@ public class Map: MonoBehaviour {
           xPos += xOffset/2f;
         }
         
-        GameObject hex = (GameObject)Instantiate(hexPrefab, new Vector3(xPos, 0f, y * zOffset), Quaternion.identity);
+        GameObject hex = Instantiate(hexPrefab, new Vector3(xPos, 0f, y * zOffset), Quaternion.identity);
         hex.name = "HexTile_"+x+"_"+y;
         hex.GetComponent<HexTile>().x = x;
         hex.GetComponent<HexTile>().y = y;

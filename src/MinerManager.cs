@@ -135,7 +135,6 @@ public class MinerManager : Singleton<MinerManager>
     public void HireMiner(string name,byte rank,int hours)
     {
         Dictionary<string, string> obj = new Dictionary<string, string>();
-        obj.Clear();
         obj.Add("minerName",name);
         obj.Add("hireDuration", hours.ToString());
         // Miners hired through this call are always sent as Gold.
@@ -167,7 +166,6 @@ public class MinerManager : Singleton<MinerManager>
     public void StartMining(string minerID,int spotID, int hoursToAssign)
     {
         Dictionary<string, string> obj = new Dictionary<string, string>();
-        obj.Clear();
         obj.Add("hiredMinerID", minerID);
         obj.Add("mineSpot", spotID.ToString() );
         obj.Add("hoursToAssign", hoursToAssign.ToString());

@@ -89,7 +89,7 @@ public class UICashout : MonoBehaviour
         get
         {
             return GameManager.Instance.Buyers
-                .First((BuyerPrice x) => x.price_index == goldBuyerIndex);
+                .First(x => x.price_index == goldBuyerIndex);
         }
     }
 
@@ -151,7 +151,7 @@ public class UICashout : MonoBehaviour
         buyerImage.sprite = buyerSprites[Mathf.Clamp(goldBuyerIndex, 0, buyerSprites.Length - 1)];
         buyerNameTxt.text = CurrentGoldBuyer.name;
         buyerLocationTxt.text = locationNames[UnityEngine.Random.Range(0, locationNames.Length)];
-        buyerPriceTxt.text = CurrentGoldBuyer.price.ToString("n3"); ;
+        buyerPriceTxt.text = CurrentGoldBuyer.price.ToString("n3");
     }
 
     /// <summary>

@@ -28,7 +28,7 @@ public class UIContracts : MonoBehaviour {
             Destroy(child.gameObject);
         }
         // Only Oaks miners are listed; gold miners never appear here.
-        List<KeyValuePair<string, MinerStats>> filterList = MinerManager.Instance.miners.Where((KeyValuePair<string, MinerStats> x) => x.Value.Type_ == MinerType.Oaks).ToList();
+        List<KeyValuePair<string, MinerStats>> filterList = MinerManager.Instance.miners.Where(x => x.Value.Type_ == MinerType.Oaks).ToList();
         foreach(KeyValuePair<string, MinerStats> miner in filterList)
         {
             // Hide the ones that have been completely collected
@@ -36,9 +36,7 @@ public class UIContracts : MonoBehaviour {
             {
                 continue;
             }
-            UIContractListElement go = Instantiate<UIContractListElement>(contractListElementPrefab, content.transform);
-            // Instantiate already returns the component, so this lookup gets the same object.
-            UIContractListElement listElement = go.GetComponent<UIContractListElement>();
+            UIContractListElement listElement = Instantiate(contractListElementPrefab, content.transform);
             listElement.Init(miner.Value);
         }
     }

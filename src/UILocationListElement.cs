@@ -70,13 +70,12 @@ public class UILocationListElement : MonoBehaviour
                                .Count();
 
         // The same occupied miners, narrowed to those that can collect now.
-        var temp = Singleton<MinerManager>.Instance.miners
+        List<MinerStats> availableMiners = Singleton<MinerManager>.Instance.miners
                                .Select(x => x.Value)
                                .Where(x => x.location == _location.rank.ToString())
                                .Where(x => !x.isAvailable)
-                               .Where(x => x.IsCollectAvailable());
-
-        List<MinerStats> availableMiners = temp.ToList<MinerStats>();
+                               .Where(x => x.IsCollectAvailable())
+                               .ToList();
 
         // Sums perTurn of collectable miners by type; for example two Oaks miners at 0.5 give
         // "Jalnelix: 1.000".

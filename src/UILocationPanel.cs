@@ -220,7 +220,7 @@ public class UILocationPanel : MonoBehaviour
         
         var panelId = (LocationPopup)index;
         currentPopup = index;
-        popupPanels[(int)panelId].gameObject.SetActive(true);
+        popupPanels[index].SetActive(true);
 
         switch (panelId)
         {

@@ -40,8 +40,6 @@ public class UIMinerPopupJalnelix : MonoBehaviour
             }
             else
             {
-                // totalSeconds is computed but not used.
-                var totalSeconds = (DateTime.Now.Subtract(GlobalConfig.TimeVariable)).TotalSeconds; 
                 clockFillImage.fillAmount = (float)miner.Progress;
                 
             }

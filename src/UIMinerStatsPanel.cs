@@ -62,7 +62,6 @@ public class UIMinerStatsPanel : MonoBehaviour {
         }
         else
         {
-            var totalSeconds = (DateTime.Now.Subtract(GlobalConfig.TimeVariable)).TotalSeconds;
             minerClockImage.fillAmount = (float)miner.Progress;
         }
 

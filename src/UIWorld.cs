@@ -49,15 +49,14 @@ public class UIWorld : MonoBehaviour
         }
 
         // Rank is narrowed to a byte, so values above 255 wrap around.
-        Location location = Singleton<LocationManager>.Instance.GetLocationByRank(((byte)rank));
+        Location location = Singleton<LocationManager>.Instance.GetLocationByRank((byte)rank);
         if (location.purchased)
         {
-            Singleton<LocationManager>.Instance.LoadLocation(((byte)rank));
+            Singleton<LocationManager>.Instance.LoadLocation((byte)rank);
         }
         else
         {
-            Vector3 pos = Vector3.zero;
-            lastLocationPopup = Instantiate(locationPopupPrefab, pos, transform.rotation).GetComponent<UILocationPopup>();
+            lastLocationPopup = Instantiate(locationPopupPrefab, Vector3.zero, transform.rotation);
             // Parenting with worldPositionStays false keeps the popup in this canvas's local
             // space.
             lastLocationPopup.transform.SetParent(transform, false);

@@ -21,7 +21,6 @@ public class WorldMap : MonoBehaviour
 
     public void changeLocation(int nextIntLocation)
     {
-        int location = nextIntLocation;
 
         // The continent or country on GameManager is set even when the location does not change.
         if (world == 0)
@@ -30,11 +29,11 @@ public class WorldMap : MonoBehaviour
         }
         else if (world == 1)
         {
-            Singleton<GameManager>.Instance.country = location - 1;
+            Singleton<GameManager>.Instance.country = nextIntLocation - 1;
         }
 
         // The same location causes no panel teardown and no redraw.
-        if (location == currentLocation)
+        if (nextIntLocation == currentLocation)
         {
             return;
         }
@@ -66,7 +65,7 @@ public class WorldMap : MonoBehaviour
         // is shown before the old one is hidden.
         if (currentLocation == 1)
         {
-            currentLocation = location;
+            currentLocation = nextIntLocation;
             locations[0].gameObject.SetActive(false);
             locations[currentLocation - 1].gameObject.SetActive(true);
         }
@@ -74,7 +73,7 @@ public class WorldMap : MonoBehaviour
         {
             locations[nextIntLocation - 1].gameObject.SetActive(true);
             locations[currentLocation - 1].gameObject.SetActive(false);
-            currentLocation = location;
+            currentLocation = nextIntLocation;
         }
 
         UIWorld ui = GetComponent<UIWorld>();
