@@ -61,8 +61,7 @@ public class ChangeTexture : MonoBehaviour
         if (bent) Destroy(bent);
         vertices = mesh.vertices;
 
-        // 0 is BendAxis.X, the enum's first value.
-        if(axis==0)
+        if (axis == BendAxis.X)
         {
             float height = mesh.bounds.size.z;
             for (int i = 0; i < vertices.Length; i++)

@@ -49,7 +49,7 @@ public class CheckEntryPanel : MonoBehaviour
             locationsListPanel.transform.rotation);
         // Passing false keeps the prefab's local layout under the canvas.
         locationsListPanelObj.transform.SetParent(GameObject.Find("WorldCanvas").transform, false);
-        locationsListPanelObj.transform.localScale = new Vector3(1F, 1, 1);
+        locationsListPanelObj.transform.localScale = Vector3.one;
         locationsListPanelObj.SetActive(true);
         GameObject locationsListContent =
             locationsListPanelObj.transform.Find("Scroll View/Viewport/LocationsListContent").gameObject;

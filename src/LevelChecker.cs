@@ -54,7 +54,7 @@ public class LevelChecker : MonoBehaviour
     private void desktop()
     {
         GameObject canvasPrefab = Resources.Load("LocationCanvas") as GameObject;
-        GameObject Copy = Instantiate(canvasPrefab, new Vector3(0, 0, 0), Quaternion.identity);
+        GameObject Copy = Instantiate(canvasPrefab, Vector3.zero, Quaternion.identity);
         // Renamed so the clone is named LocationCanvas without the (Clone) suffix.
         Copy.name = "LocationCanvas";
     }
@@ -62,7 +62,7 @@ public class LevelChecker : MonoBehaviour
     private void mobile()
     {
         GameObject canvasPrefab = Resources.Load("LocationCanvas_Mobile") as GameObject;
-        GameObject Copy = Instantiate(canvasPrefab, new Vector3(0, 0, 0), Quaternion.identity);
+        GameObject Copy = Instantiate(canvasPrefab, Vector3.zero, Quaternion.identity);
         Copy.name = "LocationCanvas";
     }
 }

@@ -28,7 +28,7 @@ public class ListItemButton : MonoBehaviour
             GameObject newObj = Instantiate(enterLocationPrefab, enterLocationPrefab.transform.position, enterLocationPrefab.transform.rotation); 
             // Passing false keeps the prefab's local position instead of its world position.
             newObj.transform.SetParent(GameObject.Find("WorldCanvas").transform, false);
-            newObj.transform.localScale = new Vector3(1, 1, 1);
+            newObj.transform.localScale = Vector3.one;
             newObj.SetActive(true);
 
             EnterLocationPanel enterLocationPanel = newObj.GetComponent<EnterLocationPanel>();

@@ -42,7 +42,7 @@ public class LocationsScrollList : MonoBehaviour
             GameObject newObj = Instantiate(btnPrefab, btnPrefab.transform.position, btnPrefab.transform.rotation); // Instantiate the ListItemButton Prefab.
             newObj.transform.SetParent(this.gameObject.transform, false);       // Parent the Prefab to this list. 
 
-            newObj.transform.localScale = new Vector3(1, 1, 1);
+            newObj.transform.localScale = Vector3.one;
             newObj.SetActive(true);
 
             ListItemButton itemButton = newObj.GetComponent<ListItemButton>();  // Store the ListItemButton          

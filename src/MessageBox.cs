@@ -27,7 +27,7 @@ public class MessageBox
 
         AlertBoxPrefab = Resources.Load("AlertBox") as GameObject;
 
-        AlertBox = MonoBehaviour.Instantiate(AlertBoxPrefab, new Vector3(0, 0, 0), Quaternion.identity);
+        AlertBox = MonoBehaviour.Instantiate(AlertBoxPrefab, Vector3.zero, Quaternion.identity);
 
         showModal();
 

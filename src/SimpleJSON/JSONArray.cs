@@ -114,8 +114,8 @@ namespace SimpleJSON
 
         public override void Serialize(BinaryWriter aWriter)
         {
-            // Writes tag byte 1, then the count as a 4-byte int, then each element in order.
-            aWriter.Write((byte)1);
+            // Writes the Array tag byte, then the count as a 4-byte int, then each element in order.
+            aWriter.Write((byte)JSONBinaryTag.Array);
             aWriter.Write(m_List.Count);
             for (int i = 0; i < m_List.Count; i++)
             {
