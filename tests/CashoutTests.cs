@@ -6,11 +6,11 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>J17 to J19: cash out, settings and leaving, server messages.</summary>
+/// <summary>Cash out, settings and leaving, server messages.</summary>
 public class CashoutTests
 {
     [Fact]
-    public void J17_CashOut()
+    public void CashOut()
     {
         using (var game = new Game())
         {
@@ -75,7 +75,7 @@ public class CashoutTests
     }
 
     [Fact]
-    public void J18_SettingsAndLeaving()
+    public void SettingsAndLeaving()
     {
         using (var game = new Game())
         {
@@ -114,7 +114,7 @@ public class CashoutTests
     }
 
     [Fact]
-    public void J18_MenuButtonSwitchesPanels()
+    public void MenuButtonSwitchesPanels()
     {
         using (var game = new Game(false))
         {
@@ -155,7 +155,7 @@ public class CashoutTests
     }
 
     [Fact]
-    public void J19_ServerMessages()
+    public void ServerMessages()
     {
         using (var game = new Game())
         {

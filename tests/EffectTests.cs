@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>J20 to J24: sound, scene effects, hex tiles, the message box and the helpers.</summary>
+/// <summary>Sound, scene effects, hex tiles, the message box and the helpers.</summary>
 public class EffectTests
 {
     static T Build<T>(string name) where T : Component
@@ -15,7 +15,7 @@ public class EffectTests
     }
 
     [Fact]
-    public void J20_MusicCrossfadesAndLocationSounds()
+    public void MusicCrossfadesAndLocationSounds()
     {
         using (var game = new Game(false))
         {
@@ -46,7 +46,7 @@ public class EffectTests
     }
 
     [Fact]
-    public void J21_SceneEffects()
+    public void SceneEffects()
     {
         using (var game = new Game(false))
         {
@@ -123,7 +123,7 @@ public class EffectTests
     }
 
     [Fact]
-    public void J22_HexTiles()
+    public void HexTiles()
     {
         using (var game = new Game(false))
         {
@@ -181,7 +181,7 @@ public class EffectTests
     }
 
     [Fact]
-    public void J23_MessageBox()
+    public void MessageBox()
     {
         using (var game = new Game())
         {
@@ -207,7 +207,7 @@ public class EffectTests
     }
 
     [Fact]
-    public void J24_PoolAndCoroutineWithData()
+    public void PoolAndCoroutineWithData()
     {
         using (var game = new Game(false))
         {

@@ -3,14 +3,14 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>J4 to J9: the world map, locations and the location scene.</summary>
+/// <summary>The world map, locations and the location scene.</summary>
 public class MapTests
 {
     static Sprite Pin(int rank) { return Game.Find("Pin" + rank + "/PinImage").GetComponent<Image>().sprite; }
     static bool Active(string path) { return Game.Find(path) != null; }
 
     [Fact]
-    public void J4_WorldMapPinsZoomAndDrag()
+    public void WorldMapPinsZoomAndDrag()
     {
         using (var game = new Game())
         {
@@ -47,7 +47,7 @@ public class MapTests
     }
 
     [Fact]
-    public void J5_EnterOrBuyALocationFromTheMap()
+    public void EnterOrBuyALocationFromTheMap()
     {
         using (var game = new Game())
         {
@@ -74,7 +74,7 @@ public class MapTests
     }
 
     [Fact]
-    public void J6_LocationsList()
+    public void LocationsList()
     {
         using (var game = new Game())
         {
@@ -102,7 +102,7 @@ public class MapTests
     }
 
     [Fact]
-    public void J7_CityListFromTheMap()
+    public void CityListFromTheMap()
     {
         using (var game = new Game())
         {
@@ -127,7 +127,7 @@ public class MapTests
     }
 
     [Fact]
-    public void J8_LocationScene()
+    public void LocationScene()
     {
         using (var game = new Game())
         {
@@ -150,7 +150,7 @@ public class MapTests
     }
 
     [Fact]
-    public void J9_OpenASpotsPanel()
+    public void OpenASpotsPanel()
     {
         using (var game = new Game())
         {

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>J10 to J16: miners, at the seeded location Berlin (Jack digs gold at spot 0, Carl jalnelix at spot 1).</summary>
+/// <summary>Miners, at the seeded location Berlin (Jack digs gold at spot 0, Carl jalnelix at spot 1).</summary>
 public class MinerTests
 {
     static Game Berlin()
@@ -29,7 +29,7 @@ public class MinerTests
     }
 
     [Fact]
-    public void J10_HireAMiner()
+    public void HireAMiner()
     {
         using (Game game = Berlin())
         {
@@ -54,7 +54,7 @@ public class MinerTests
     }
 
     [Fact]
-    public void J11_PlaceAMinerOnTheSpot()
+    public void PlaceAMinerOnTheSpot()
     {
         using (Game game = Berlin())
         {
@@ -95,7 +95,7 @@ public class MinerTests
     }
 
     [Fact]
-    public void J12_PlacedMinersPopup()
+    public void PlacedMinersPopup()
     {
         using (Game game = Berlin())
         {
@@ -118,7 +118,7 @@ public class MinerTests
     }
 
     [Fact]
-    public void J13_MineAndCollect()
+    public void MineAndCollect()
     {
         using (Game game = Berlin())
         {
@@ -152,7 +152,7 @@ public class MinerTests
     }
 
     [Fact]
-    public void J14_MinerPanel()
+    public void MinerPanel()
     {
         using (Game game = Berlin())
         {
@@ -193,7 +193,7 @@ public class MinerTests
     }
 
     [Fact]
-    public void J15_Notifications()
+    public void Notifications()
     {
         using (var game = new Game())
         {
@@ -209,7 +209,7 @@ public class MinerTests
     }
 
     [Fact]
-    public void J16_Contracts()
+    public void Contracts()
     {
         using (var game = new Game())
         {

@@ -3,11 +3,11 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>J1 to J3: logging in, and connecting to the game server.</summary>
+/// <summary>Logging in, and connecting to the game server.</summary>
 public class StartTests
 {
     [Fact]
-    public void J1_LoginWithNameAndPassword()
+    public void LoginWithNameAndPassword()
     {
         using (var game = new Game(false))
         {
@@ -35,7 +35,7 @@ public class StartTests
     }
 
     [Fact]
-    public void J2_LoginWithTokenFromHostingPage()
+    public void LoginWithTokenFromHostingPage()
     {
         using (var game = new Game(false))
         {
@@ -50,7 +50,7 @@ public class StartTests
     }
 
     [Fact]
-    public void J3_ConnectAuthenticateAndLoadTheGame()
+    public void ConnectAuthenticateAndLoadTheGame()
     {
         using (var game = new Game())
         {
@@ -74,7 +74,7 @@ public class StartTests
     }
 
     [Fact]
-    public void J3_RefusedTokenShowsTheServersMessage()
+    public void RefusedTokenShowsTheServersMessage()
     {
         using (var game = new Game(false))
         {
