@@ -93,10 +93,10 @@ public class LocationManager : Singleton<LocationManager>
         for (int i = 0; i < itemList.Count; i++)
         {
             locations[i] = new Location();
-            locations[i].sceneName = (string)itemList[i]["name"];
-            locations[i].Continent = (string)itemList[i]["continent_id"]["name"];
-            locations[i].Country = (string)itemList[i]["country_id"]["name"];
-            locations[i].City = (string)itemList[i]["city_id"]["name"];
+            locations[i].sceneName = itemList[i]["name"];
+            locations[i].Continent = itemList[i]["continent_id"]["name"];
+            locations[i].Country = itemList[i]["country_id"]["name"];
+            locations[i].City = itemList[i]["city_id"]["name"];
             locations[i].rank = itemList[i]["rank"].AsInt;
             locations[i].cost = itemList[i]["cost"].AsFloat;
             locations[i].goldPerTurn = itemList[i]["goldperturn"].AsFloat;

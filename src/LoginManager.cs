@@ -75,7 +75,7 @@ public class LoginManager : MonoBehaviour
             // Convert.ToBoolean accepts only "True" or "False" in any case; any other value,
             // including a missing field, throws inside the callback.
             bool success = System.Convert.ToBoolean((string)parsedData["success"]);
-            string message = (string)parsedData["message"];
+            string message = parsedData["message"];
             if (!success)
             {
                 loginResult.text = message;
@@ -84,7 +84,7 @@ public class LoginManager : MonoBehaviour
             else
             {
                 loginResult.text = message;
-                string token = (string)parsedData["token"];
+                string token = parsedData["token"];
                 GlobalConfig.Instance.sessionToken = token;
                 //Save auth token
                 PlayerPrefs.SetString("PG_auth_token", token);

@@ -242,7 +242,7 @@ public class MinerManager : Singleton<MinerManager>
 
         JSONNode data = JSON.Parse(args[0].ToString());
 
-        string cacheID = (string) data["MinerListCasheId"];
+        string cacheID = data["MinerListCasheId"];
         // An unchanged cache ID means the list is the same, so the rebuild, model reload and panel
         // refresh are all skipped.
         if (cacheID != minerListCachedId)
